@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AdInitGameOver : MonoBehaviour {
+
+	RevMobScript revMobRef;
+
+	void Awake(){
+	}
+	
+	void OnEnable () {
+	}
+	
+	
+}

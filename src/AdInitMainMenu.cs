@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AdInitMainMenu : MonoBehaviour {
+
+	RevMobScript revMobRef;
+	
+	void Awake(){
+	}
+	
+	void OnEnable () {
+	}
+	
+	
+}

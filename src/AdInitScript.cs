@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AdInitScript : MonoBehaviour {
+
+	RevMobScript revMobRef;
+
+	void Awake(){
+	}
+	
+	void OnEnable () {
+	}
+
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class gameCenterScript : MonoBehaviour {
+	public static gameCenterScript inst;
+
+}
