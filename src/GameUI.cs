@@ -349,6 +349,7 @@ public class GameUI : MonoBehaviour {
 		IsGameOver = false;
 		IsRetryGame = true;
 		controller.Replay();
+		controller.GameStateHasChanged();
 	}
 	
 	public void WinningLineAnimation()
