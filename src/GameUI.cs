@@ -315,6 +315,7 @@ public class GameUI : MonoBehaviour {
 	
 	public void NetworkPlayBtnClick()
 	{
+		SaveGame.Instance.LoadMatchData(SaveGame.Instance.GetMatchData());
 	}
 	
 	void OptionBtnClick()
