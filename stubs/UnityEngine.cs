@@ -61,7 +61,6 @@ namespace UnityEngine
 		{
 			T component = new T();
 			component.gameObject = this;
-			component.name = name;
 			components.Add(component);
 			if (active && !Engine.building)
 			{
@@ -153,7 +152,7 @@ namespace UnityEngine
 		internal static bool building;
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-		public static float time { get; private set; }
+		internal static float time;
 		public static bool hasQuit { get; internal set; }
 
 		// Forgets every object, level and coroutine: a new start of the program.
