@@ -490,12 +490,12 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		public Vector3 origin, direction;
+		public Vector3 origin;
 
-		public Ray(Vector3 origin, Vector3 direction)
+		// Looks along +z.
+		public Ray(Vector3 origin)
 		{
 			this.origin = origin;
-			this.direction = direction;
 		}
 	}
 
@@ -516,7 +516,7 @@ namespace UnityEngine
 	{
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			return new Ray(new Vector3(position.x, position.y, -1000), new Vector3(0, 0, 1));
+			return new Ray(new Vector3(position.x, position.y, -1000));
 		}
 	}
 
