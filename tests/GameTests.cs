@@ -193,9 +193,13 @@ public class GameTests : IDisposable
 		Do("OnePlayerBtnClick", "StartButtonClick", "cell 1 1");
 		Assert.DoesNotContain("sound:", output.ToString());
 
-		Do("GamePlayHomeBtnClick", "OptionBtnClick", "SoundOnBtnClick", "OptionsHomeBtnClick");
+		Do("GamePlayHomeBtnClick", "OptionBtnClick", "SoundOnBtnClick");
+		Assert.True(NGUITools.soundVolume > 0.01f);
+		Do("OptionsHomeBtnClick");
 		Assert.Contains(" SoundOn ", Selected());
-		Do("OnePlayerBtnClick", "ResumeBtnClick", "cell 0 0");
+		Do("OnePlayerBtnClick", "ResumeBtnClick");
+		int k = FirstEmpty(Cells());
+		Do("cell " + k / 3 + " " + k % 3);
 		Assert.Contains("sound: crossSound", output.ToString());
 	}
 
