@@ -210,10 +210,7 @@ public class GameTests : IDisposable
 		Assert.Contains("AttemptToSendMoveDialogueBox", Do("cell 0 0"));
 		Assert.StartsWith("shown: MainMenuScreen", Do("AttemptToSendMoveDialogueBox_CancelButton"));
 		Assert.Contains("  X . .\n  . . .\n  . . .\nturn: O", Do("NetworkPlayBtnClick"));
-		foreach (string cell in new[] { "1 0", "0 1", "1 1" })
-		{
-			Do("cell " + cell, "AttemptToSendMoveDialogueBox_CancelButton", "NetworkPlayBtnClick");
-		}
+		NetworkMoves("1 0", "0 1", "1 1");
 		Assert.Contains("NetworkDialogueBox_XWin", Do("cell 0 2"));
 		Assert.Contains("line: row1", screen);
 
@@ -221,6 +218,26 @@ public class GameTests : IDisposable
 		Assert.Contains("NetworkDialogueBox_XWin", screen);
 		Assert.Contains("  . . .\n  . . .\n  . . .\nturn: X", Do("Rematch"));
 		Assert.DoesNotContain("NetworkDialogueBox", screen);
+	}
+
+	// Each move in turn: a tap, the sending dialog's Cancel and the other side's load.
+	void NetworkMoves(params string[] cells)
+	{
+		foreach (string cell in cells) Do("cell " + cell, "AttemptToSendMoveDialogueBox_CancelButton", "NetworkPlayBtnClick");
+	}
+
+	[Fact]
+	public void NetworkResult_TheWinnersRematchWaits_SaveAndQuitKeepsIt_RemoveAndQuitClearsIt()
+	{
+		Do("NetworkPlayBtnClick");
+		NetworkMoves("0 0", "1 0", "0 1", "1 1");
+		Assert.Contains("NetworkDialogueBox_XWin", Do("cell 0 2"));
+		Assert.Contains("WaitForRematchDialogueBox", Do("Rematch"));
+		Assert.DoesNotContain("WaitForRematchDialogueBox", Do("WaitForRematchDialogueBox_OkeyButton"));
+		Assert.StartsWith("shown: MainMenuScreen", Do("SaveAndQuit"));
+		Assert.Contains("NetworkDialogueBox_XWin", Do("NetworkPlayBtnClick"));
+		Assert.StartsWith("shown: MainMenuScreen", Do("RemoveAndQuit"));
+		Assert.Contains("  . . .\n  . . .\n  . . .\n", Do("NetworkPlayBtnClick"));
 	}
 
 	[Fact]
