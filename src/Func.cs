@@ -89,10 +89,11 @@ class SaveGame : MonoBehaviour
     {
         if (System.IO.File.Exists(Application.persistentDataPath + "/SavedGame.gd"))
         {
-            System.IO.FileStream file = new System.IO.FileStream(Application.persistentDataPath + "/SavedGame.gd", System.IO.FileMode.Open);
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            currentMatchData = (CurrentMatchData)bf.Deserialize(file);
-            file.Close();
+            using (System.IO.FileStream file = new System.IO.FileStream(Application.persistentDataPath + "/SavedGame.gd", System.IO.FileMode.Open))
+            {
+                System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                currentMatchData = (CurrentMatchData)bf.Deserialize(file);
+            }
             return true;
         }
         return false;
@@ -146,6 +147,7 @@ class SaveGame : MonoBehaviour
         {
             System.IO.MemoryStream file = new System.IO.MemoryStream(LoadData);
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            bf.Binder = new MatchDataBinder();
             multiplayerMatchData = (MultiplayerMatchData)bf.Deserialize(file);
             gameDataType = GameDataType.Old;
         }
@@ -188,6 +190,23 @@ class SaveGame : MonoBehaviour
         print("gamestate :" + multiplayerMatchData.gamestate);
     }
 }
+
+// Match data comes from the other player's device: it may name only the types that MultiplayerMatchData holds.
+sealed class MatchDataBinder : System.Runtime.Serialization.SerializationBinder
+{
+    public override Type BindToType(string assemblyName, string typeName)
+    {
+        foreach (Type type in new Type[] { typeof(MultiplayerMatchData), typeof(gameStates), typeof(cellStates) })
+        {
+            if (type.FullName == typeName && type.Assembly.FullName == assemblyName)
+            {
+                return type;
+            }
+        }
+        throw new System.Runtime.Serialization.SerializationException("Match data holds an unexpected type: " + typeName);
+    }
+}
+
 [Serializable]
 public class MultiplayerMatchData
 {

@@ -706,7 +706,6 @@ public class GameUI : MonoBehaviour {
 		}
 		else if(SaveGame.Instance.gameDataType == SaveGame.GameDataType.Fresh)
 		{
-			SaveGame.Instance.IsMatchRestarted = false;
 			if(SaveGame.Instance.IsMatchRestarted)
 			{
 				if(!restart_user.Equals("x"))
@@ -726,6 +725,7 @@ public class GameUI : MonoBehaviour {
 				NetworkWinPlayerName.text = SaveGame.Instance.multiplayerMatchData.player1Name;
 				NetworkLoosePlayerName.text = SaveGame.Instance.multiplayerMatchData.player2Name;
 			}
+			SaveGame.Instance.IsMatchRestarted = false;
 			SaveGame.Instance.multiplayerMatchData.player1Wins = 0;
 			SaveGame.Instance.multiplayerMatchData.player2Wins = 0;
 			SaveGame.Instance.multiplayerMatchData.playerChoice = 1;

@@ -241,6 +241,16 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
+	public void NetworkPlay_RefusesMatchDataOfAnotherType()
+	{
+		Do("NetworkPlayBtnClick", "cell 0 0", "AttemptToSendMoveDialogueBox_CancelButton");
+		File.Copy(Path.Combine(data, "SavedGame.gd"), Path.Combine(data, "SaveData.gdpi"), true);
+		Assert.StartsWith("shown: MainMenuScreen", Do("NetworkPlayBtnClick"));
+		Assert.Contains("Error: System.Runtime.Serialization.SerializationException: Match data holds an unexpected type: CurrentMatchData", output.ToString());
+		output.GetStringBuilder().Clear();
+	}
+
+	[Fact]
 	public void BackKey_AsksBeforeQuitting_AndLeadsBackToTheMenu()
 	{
 		Do("back");
