@@ -112,11 +112,11 @@ public class GameBoard : MonoBehaviour
 		BoardCellState theCell;
 		
 		int xRow = 0;
-		int yRow = 0;
+		int oRow = 0;
 		for(int ix = 0; ix < boardSize; ix++)
 		{
 			xRow = 0;
-			yRow = 0;
+			oRow = 0;
 			
 			for(int iy = 0; iy < boardSize; iy++)
 			{
@@ -125,7 +125,7 @@ public class GameBoard : MonoBehaviour
 				if(theCell.cellState==cellStates.isEmpty) break;
 				if(theCell.cellState==cellStates.isO)
 				{
-					yRow++;
+					oRow++;
 				}
 				else
 				{
@@ -193,7 +193,7 @@ public class GameBoard : MonoBehaviour
 				boardState = boardStates.winnerIsX;
 				break;
 			}
-			else if(yRow >= boardSize)
+			else if(oRow >= boardSize)
 			{
 				
 				switch (ix)
@@ -261,7 +261,7 @@ public class GameBoard : MonoBehaviour
 			for(int iy = 0; iy < boardSize; iy++)
 			{
 				xRow = 0;
-				yRow = 0;
+				oRow = 0;
 				for(int ix = 0; ix < boardSize; ix++)
 				{
 					go = theBoard[ix,iy];
@@ -269,7 +269,7 @@ public class GameBoard : MonoBehaviour
 					if(theCell.cellState==cellStates.isEmpty) break;
 					if(theCell.cellState==cellStates.isO)
 					{
-						yRow++;
+						oRow++;
 					}
 					else
 					{
@@ -337,7 +337,7 @@ public class GameBoard : MonoBehaviour
 					boardState = boardStates.winnerIsX;
 					break;
 				}
-				else if(yRow >= boardSize)
+				else if(oRow >= boardSize)
 				{
 					switch (iy)
 					{
@@ -404,10 +404,10 @@ public class GameBoard : MonoBehaviour
 		if(boardState == boardStates.playing){ // for diagonals
 			int ix=0;
 			int iy=0;
-			int xwinDialog=0;
-			int ywinDialog=0;
-			int xwinDialog1=0;
-			int ywinDialog1=0;
+			int xDiag1=0;
+			int oDiag1=0;
+			int xDiag2=0;
+			int oDiag2=0;
 			for(int ic=0;ic<boardSize;ic++)
 			{
 				ix=ic;
@@ -415,10 +415,10 @@ public class GameBoard : MonoBehaviour
 				go = theBoard[ix,iy];
 				theCell = go.GetComponent<BoardCellState>();
 				if(theCell.cellState == cellStates.isO){
-					ywinDialog++;
+					oDiag1++;
 				}
 				if(theCell.cellState == cellStates.isX){
-					xwinDialog++;
+					xDiag1++;
 				}
 				
 				//for win line 2
@@ -427,13 +427,13 @@ public class GameBoard : MonoBehaviour
 				go = theBoard[ix,iy];
 				theCell = go.GetComponent<BoardCellState>();
 				if(theCell.cellState == cellStates.isO){
-					ywinDialog1++;
+					oDiag2++;
 				}
 				if(theCell.cellState == cellStates.isX){
-					xwinDialog1++;
+					xDiag2++;
 				}
 			}
-			if(ywinDialog == boardSize)
+			if(oDiag1 == boardSize)
 			{
 				if(SaveGame.Instance.currentMatchData.colorType == 1)
 				{
@@ -453,7 +453,7 @@ public class GameBoard : MonoBehaviour
 				
 				boardState = boardStates.winnerIsO;
 			}
-			if(xwinDialog == boardSize)
+			if(xDiag1 == boardSize)
 			{
 				if(SaveGame.Instance.currentMatchData.colorType == 1)
 				{
@@ -472,7 +472,7 @@ public class GameBoard : MonoBehaviour
 				}
 				boardState = boardStates.winnerIsX;
 			}
-			if(ywinDialog1 == boardSize)
+			if(oDiag2 == boardSize)
 			{
 				if(SaveGame.Instance.currentMatchData.colorType == 1)
 				{
@@ -491,7 +491,7 @@ public class GameBoard : MonoBehaviour
 				}
 				boardState = boardStates.winnerIsO;
 			}
-			if(xwinDialog1 == boardSize)
+			if(xDiag2 == boardSize)
 			{
 				if(SaveGame.Instance.currentMatchData.colorType == 1)
 				{
@@ -516,7 +516,7 @@ public class GameBoard : MonoBehaviour
 			int blankCount = 0;
 			foreach(GameObject go1 in theBoard)
 			{
-				if(go1.GetComponent<BoardCellState>().cellState == 0)
+				if(go1.GetComponent<BoardCellState>().cellState == cellStates.isEmpty)
 				{
 					blankCount++;
 				}
