@@ -7,22 +7,22 @@ public class LineTween : UnityEngine.MonoBehaviour
     public float maxDelta;
     public UISprite targetSprite;
     public bool initialized;
-    private float temp;
+    private float fill;
 
     private void Update()
     {
         if (!this.initialized)
         {
-            this.temp = 0;
+            this.fill = 0;
             return;
         }
-        this.temp = Mathf.MoveTowards(this.temp, this.target, this.maxDelta);
-        if (this.temp > 0.9f)
+        this.fill = Mathf.MoveTowards(this.fill, this.target, this.maxDelta);
+        if (this.fill > 0.9f)
         {
-            this.temp = 1;
+            this.fill = 1;
             this.initialized = false;
         }
-        this.targetSprite.fillAmount = this.temp;
+        this.targetSprite.fillAmount = this.fill;
     }
 }
 
