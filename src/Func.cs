@@ -103,9 +103,7 @@ class SaveGame : MonoBehaviour
     {
         if (System.IO.File.Exists(Application.persistentDataPath + "/SaveData.gdpi"))
         {
-            byte[] tempArray = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/SaveData.gdpi");
-            byteArray = new byte[tempArray.Length];
-            byteArray = tempArray;
+            byteArray = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/SaveData.gdpi");
             return byteArray;
         }
         else
