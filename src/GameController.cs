@@ -181,9 +181,9 @@ public class GameController : MonoBehaviour
 	
 	#region external methods
 	
-	public void PlayMoveAt(int ix, int iy, bool isX,AIPlayLevels name)
+	public void PlayMoveAt(int ix, int iy, bool isX,AIPlayLevels level)
 	{
-		gameUI.AnimateMove(ix, iy, isX, name);
+		gameUI.AnimateMove(ix, iy, isX, level);
 	}
 	public void PlayMoveNow(int ix, int iy, bool isX)
 	{

@@ -1142,12 +1142,12 @@ public class GameUI : MonoBehaviour {
 		Application.LoadLevel("TicTac");
 	}
 	
-	public void AnimateMove(int x,int y,bool isX,AIPlayLevels name)
+	public void AnimateMove(int x,int y,bool isX,AIPlayLevels level)
 	{
-		StartCoroutine(PlayMove(x,y,isX,name));
+		StartCoroutine(PlayMove(x,y,isX,level));
 	}
 	
-	IEnumerator PlayMove(int x,int y,bool isX,AIPlayLevels name)
+	IEnumerator PlayMove(int x,int y,bool isX,AIPlayLevels level)
 	{
 		yield return new WaitForSeconds(0.2f);
 		isGUIEnabled = true;
