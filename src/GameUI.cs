@@ -770,7 +770,7 @@ public class GameUI : MonoBehaviour {
 		xWinCount.text = " : " + SaveGame.Instance.currentMatchData.player1Wins.ToString();
 		oWinCount.text = " : " + SaveGame.Instance.currentMatchData.player2Wins.ToString();
 		
-		aiplayer.AIPlayLevel = ((AIPlayLevels)SaveGame.Instance.currentMatchData.aiLevel);
+		aiplayer.AIPlayLevel = (AIPlayLevels)SaveGame.Instance.currentMatchData.aiLevel;
 		
 		switch(SaveGame.Instance.currentMatchData.colorType)
 		{
