@@ -1025,8 +1025,6 @@ public class GameUI : MonoBehaviour {
 					aiplayer.AIPlayLevel = AIPlayLevels.TwoPlayer;
 					xWinCount.text = string.Empty;
 					oWinCount.text = string.Empty;
-					PlayerNameInGame.text = PlayerNameInGame.text;
-					OppPlayerNameInGame.text = OppPlayerNameInGame.text;
 					WinPlayerName.text = NetworkWinPlayerName.text;
 					LoosePlayerName.text = NetworkLoosePlayerName.text;
 					if(SaveGame.Instance.multiplayerMatchData.playerChoice == 1)
