@@ -1263,7 +1263,7 @@ public class GameUI : MonoBehaviour {
 	
 	void OnClickMoreapp()
 	{
-		Application.OpenURL("market://search?q=pub:Example+Studio");
+		Application.OpenURL(GameConstants.MORE_GAMES_URL);
 	}	
 		
 	void OnClickrateUs()
